@@ -47,10 +47,12 @@ namespace DorriRix
 
                 // Non-2xx statuses throw WebException here, so the prefix written on success is
                 // always a success code.
-                HttpWebResponse httpResponse = (HttpWebResponse)httpRequest.GetResponse();
-                var responseStatus = (int)httpResponse.StatusCode;
-                var strResponse = new StreamReader(httpResponse.GetResponseStream(), Encoding.UTF8).ReadToEnd();
-                responseXML = responseStatus + "_" + strResponse;
+                using (HttpWebResponse httpResponse = (HttpWebResponse)httpRequest.GetResponse())
+                {
+                    var responseStatus = (int)httpResponse.StatusCode;
+                    var strResponse = new StreamReader(httpResponse.GetResponseStream(), Encoding.UTF8).ReadToEnd();
+                    responseXML = responseStatus + "_" + strResponse;
+                }
 
                 return true;
             }

@@ -41,10 +41,12 @@ namespace DorriRix
                 }
 
                 // GetResponse throws on error statuses, which land in the catch below.
-                HttpWebResponse httpResponse = (HttpWebResponse)httpRequest.GetResponse();
-                var responseStatus = (int)httpResponse.StatusCode;
-                var strResponse = new StreamReader(httpResponse.GetResponseStream(), Encoding.UTF8).ReadToEnd();
-                responseXML = responseStatus + "_" + strResponse;
+                using (HttpWebResponse httpResponse = (HttpWebResponse)httpRequest.GetResponse())
+                {
+                    var responseStatus = (int)httpResponse.StatusCode;
+                    var strResponse = new StreamReader(httpResponse.GetResponseStream(), Encoding.UTF8).ReadToEnd();
+                    responseXML = responseStatus + "_" + strResponse;
+                }
 
                 return true;
             }

@@ -77,10 +77,10 @@ namespace DorriRix
                     resclaimobj.Claim_Amount = getclaimresponse.claimDetail.TotalClaimedAmount.ToString();
                 }
                 
-                // The outer loop runs the inner pass once per attribute; each pass assigns the
-                // same values, so the result is as for one pass, but the cost is quadratic in the
-                // attribute count.
-                for (int j = 0; getclaimresponse.claimDetail.claimdetailAttribute.Count > j; j++)
+                // The outer loop runs the inner pass once per attribute, and at least once; each
+                // pass assigns the same values, so the result is as for one pass, but the cost is
+                // quadratic in the attribute count.
+                for (int j = 0; j == 0 || getclaimresponse.claimDetail.claimdetailAttribute.Count > j; j++)
                 {
                     foreach (ClaimdetailAttribute ss in getclaimresponse.claimDetail.claimdetailAttribute)
                     {
@@ -221,12 +221,12 @@ namespace DorriRix
                                 resclaimobj.Patient_Name = "";
                             }
                         }
-                        // No null check: a missing value throws. claimDate feeds the reimbursement
-                        // intimation date further down.
+                        // A missing value gives "". claimDate feeds the reimbursement intimation
+                        // date further down.
                         if (ss.name == "Date of Admission")
                         {
-                            resclaimobj.Date_Of_Admission = ss.value.ToString();
-                            claimDate = ss.value.ToString();
+                            resclaimobj.Date_Of_Admission = ss.value ?? "";
+                            claimDate = ss.value ?? "";
                         }
                         if (ss.name == "Date of Discharge")
                         {
@@ -389,8 +389,8 @@ namespace DorriRix
                     }                   
 
                     // This block and everything after it sit inside the outer j loop, so they run
-                    // once per attribute. A caller-supplied partyCode takes precedence over the
-                    // policy holder code in the payload.
+                    // once per attribute, and once when there is none. A caller-supplied partyCode
+                    // takes precedence over the policy holder code in the payload.
                     if (partyCode != null)
                     {
                         resclaimobj.Client_Code = partyCode;
@@ -448,15 +448,19 @@ namespace DorriRix
                             rowData.Add(row);
                         }
                     }
-                    // Assumes every row has at least one column whose last entry has childRows; an
-                    // empty list throws on the index.
+                    // A row with no columns, or whose last column has no childRows, holds no
+                    // requirement and is skipped.
                     foreach (Row rows1 in rowData)
                     {
                         List<Column> childColumtn = rows1.columns;
+                        if (childColumtn == null || childColumtn.Count == 0)
+                            continue;
 
                          /*Child Column */
 
                         List<ChildRow> secondchildColumn = childColumtn[childColumtn.Count - 1].childRows;
+                        if (secondchildColumn == null || secondchildColumn.Count == 0)
+                            continue;
                         List<ChildRow> thirdchildColumn = new List<ChildRow>();
                         // Only the last child row group of each row is read.
                         thirdchildColumn.Add(secondchildColumn[secondchildColumn.Count - 1]);
@@ -515,9 +519,16 @@ namespace DorriRix
                     // Every follow-up time must match "dd/MM/yyyy HH:mm:ss" exactly, or ParseExact
                     // throws.
                     List<DateTime> dates = ls.Select(s => DateTime.ParseExact(s, "dd/MM/yyyy HH:mm:ss", CultureInfo.InvariantCulture)).ToList();
-                    // Max throws on an empty list, so at least one non-batch follow-up is needed.
-                    DateTime MaxDate = dates.Max();
-                    resclaimobj.followUpDate = MaxDate.ToString("dd/MM/yyyy HH:mm:ss");
+                    // With no follow-up other than the batch user's, followUpDate is "".
+                    if (dates.Count > 0)
+                    {
+                        DateTime MaxDate = dates.Max();
+                        resclaimobj.followUpDate = MaxDate.ToString("dd/MM/yyyy HH:mm:ss");
+                    }
+                    else
+                    {
+                        resclaimobj.followUpDate = "";
+                    }
                 }
             }
             else

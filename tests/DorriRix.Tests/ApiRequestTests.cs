@@ -56,7 +56,9 @@ namespace DorriRix.Tests
         {
             string text = "";
             string request = serializer.Serialize(new SearchClaimReq { policyNumber = "POL-500" });
-            Assert.True(new SearchClaimAPIRequest().callsearchclaimApi(baseUrl + "claim/search", request, ref text));
+            // Each call has to release its connection, or the third waits for a free one until it times out.
+            for (int call = 0; call < 3; call++)
+                Assert.True(new SearchClaimAPIRequest().callsearchclaimApi(baseUrl + "claim/search", request, ref text));
 
             SearchClaimRes res = serializer.Deserialize<SearchClaimRes>(Body(text, "200"));
             Assert.Equal(new[] { "CLM1001", "CLM1002" }, res.searchEntityDetail.Select(d => d.searchResult.Single().value));
@@ -68,7 +70,8 @@ namespace DorriRix.Tests
         {
             string text = "";
             string request = serializer.Serialize(new SearchPartyClaimListReq { partyCode = "P1001" });
-            Assert.True(new SearchClaimListAPIRequest().callsearchclaimlistApi(baseUrl + "party/claimlist", request, ref text));
+            for (int call = 0; call < 3; call++)
+                Assert.True(new SearchClaimListAPIRequest().callsearchclaimlistApi(baseUrl + "party/claimlist", request, ref text));
 
             searchPartyClaimListRes res = serializer.Deserialize<searchPartyClaimListRes>(Body(text, "200"));
             Assert.Equal("200", res.responseCode);

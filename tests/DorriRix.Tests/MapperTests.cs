@@ -57,6 +57,19 @@ namespace DorriRix.Tests
         }
 
         [Fact]
+        public void NullAdmissionDateAndOnlyBatchFollowUpsLeaveThoseFieldsEmpty()
+        {
+            getClaimRes claim = serializer.Deserialize<getClaimRes>(ClaimBody("CLM1002"));
+            claim.claimDetail.claimdetailAttribute.Single(a => a.name == "Date of Admission").value = null;
+            claim.claimDetail.claimFollowUp.Single().createdBy = "BATCHUSER";
+
+            response1 record = Map(serializer.Serialize(claim), null);
+            Assert.Equal("", record.Date_Of_Admission);
+            Assert.Equal("", record.Intimation_Date);
+            Assert.Equal("", record.followUpDate);
+        }
+
+        [Fact]
         public void ResponseCodeOtherThan200GivesItsCodeAndAnEmptyRecord()
         {
             ClaimHistoryRes res = new ClaimHistoryRes();
