@@ -20,7 +20,7 @@ namespace DorriRix
         /// example "200_{...}"; callers split on the first "_". On failure it is only the exception
         /// message.
         /// </summary>
-        public bool callsearchclaimApi(string url, string requestXML, ref string responseXML)
+        public bool callsearchclaimApi(string url, string requestJson, ref string responseText)
         {
             try
             {
@@ -28,10 +28,9 @@ namespace DorriRix
                 httpRequest.Method = "POST";
                 httpRequest.ProtocolVersion = HttpVersion.Version11;
                 httpRequest.ContentType = "application/json";
-                var data = requestXML;
                 // ContentLength is the UTF-8 byte count, not the character count, so non-ASCII
                 // text is sized correctly. It must equal the bytes written below.
-                httpRequest.ContentLength = Encoding.UTF8.GetByteCount(data);
+                httpRequest.ContentLength = Encoding.UTF8.GetByteCount(requestJson);
                 // 180 seconds, longer than the get-claim call.
                 httpRequest.Timeout = 180000;
                 httpRequest.Proxy = null;
@@ -40,7 +39,7 @@ namespace DorriRix
                 {
                     if (stream == null)
                         return false;
-                    byte[] buffer = Encoding.UTF8.GetBytes(data);
+                    byte[] buffer = Encoding.UTF8.GetBytes(requestJson);
                     stream.Write(buffer, 0, buffer.Length);
                     stream.Close();
                 }
@@ -51,14 +50,14 @@ namespace DorriRix
                 {
                     var responseStatus = (int)httpResponse.StatusCode;
                     var strResponse = new StreamReader(httpResponse.GetResponseStream(), Encoding.UTF8).ReadToEnd();
-                    responseXML = responseStatus + "_" + strResponse;
+                    responseText = responseStatus + "_" + strResponse;
                 }
 
                 return true;
             }
             catch (Exception ex)
             {
-                responseXML = ex.Message;
+                responseText = ex.Message;
                 return false;
             }
         }

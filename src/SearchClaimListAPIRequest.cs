@@ -16,7 +16,7 @@ namespace DorriRix
         /// <summary>
         /// Out text is "status_body" on success, or the exception message when the result is false.
         /// </summary>
-        public bool callsearchclaimlistApi(string url, string requestXML, ref string responseXML)
+        public bool callsearchclaimlistApi(string url, string requestJson, ref string responseText)
         {
             try
             {
@@ -24,9 +24,8 @@ namespace DorriRix
                 httpRequest.Method = "POST";
                 httpRequest.ProtocolVersion = HttpVersion.Version11;
                 httpRequest.ContentType = "application/json";
-                var data = requestXML;
                 // Counts UTF-8 bytes so the declared length matches the buffer written below.
-                httpRequest.ContentLength = Encoding.UTF8.GetByteCount(data);
+                httpRequest.ContentLength = Encoding.UTF8.GetByteCount(requestJson);
                 httpRequest.Proxy = null;
                 httpRequest.Timeout = 180000;
 
@@ -35,7 +34,7 @@ namespace DorriRix
                 {
                     if (stream == null)
                         return false;
-                    byte[] buffer = Encoding.UTF8.GetBytes(data);
+                    byte[] buffer = Encoding.UTF8.GetBytes(requestJson);
                     stream.Write(buffer, 0, buffer.Length);
                     stream.Close();
                 }
@@ -45,14 +44,14 @@ namespace DorriRix
                 {
                     var responseStatus = (int)httpResponse.StatusCode;
                     var strResponse = new StreamReader(httpResponse.GetResponseStream(), Encoding.UTF8).ReadToEnd();
-                    responseXML = responseStatus + "_" + strResponse;
+                    responseText = responseStatus + "_" + strResponse;
                 }
 
                 return true;
             }
             catch (Exception ex)
             {
-                responseXML = ex.Message;
+                responseText = ex.Message;
                 return false;
             }
         }

@@ -16,12 +16,10 @@ namespace DorriRix
         /// Returns true only when a response was read; callers must check the flag, since on false
         /// the out text is an error message, not JSON.
         /// </summary>
-        public bool callgetApi(string url, ref string responseXML)
+        public bool callgetApi(string url, ref string responseText)
         {
             try
             {
-                getClaimAPIRequest js = new getClaimAPIRequest();
-                js.MaxJsonLength = Int32.MaxValue;
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
                 request.Method = "GET";
                 request.ContentType = "application/json";
@@ -32,10 +30,9 @@ namespace DorriRix
 
                 using (WebResponse response = request.GetResponse())
                 {
-                    Stream stream2 = response.GetResponseStream();
+                    Stream responseStream = response.GetResponseStream();
 
-                    string strResponse = new StreamReader(stream2, Encoding.UTF8).ReadToEnd();
-                    responseXML = strResponse;
+                    responseText = new StreamReader(responseStream, Encoding.UTF8).ReadToEnd();
                     if (response != null)
                         response.Close();
 
@@ -47,11 +44,9 @@ namespace DorriRix
             {
                 // Any failure, including a non-success HTTP status that GetResponse throws on,
                 // ends here.
-                responseXML = ex.Message;
+                responseText = ex.Message;
                 return false;
             }
         }
-
-        public int MaxJsonLength { get; set; }
     }
 }
