@@ -24,22 +24,22 @@ namespace DorriRix
         /// Parameters i and count are not used here. Each call appends exactly one ResponseObj and
         /// one response1, so calls made in a loop keep the two lists aligned.
         /// </summary>
-        public bool mapGetClaimtoClaimHisres(string getresponse1, int i, int count, ref ClaimHistoryRes responseclaimhis, string partyCode)
+        public bool mapGetClaimtoClaimHisres(string getClaimJson, int i, int count, ref ClaimHistoryRes responseclaimhis, string partyCode)
         {
             getClaimRes getclaimresponse;
-            JavaScriptSerializer sr = new JavaScriptSerializer();
+            JavaScriptSerializer serializer = new JavaScriptSerializer();
             // Raises the serializer's default length limit so large claim bodies do not throw.
-            sr.MaxJsonLength = Int32.MaxValue;
-            getclaimresponse = sr.Deserialize<getClaimRes>(getresponse1);
-            ResponseObj resobj2 = new ResponseObj();
-            resobj2.Message = getclaimresponse.response.responseMessage;
+            serializer.MaxJsonLength = Int32.MaxValue;
+            getclaimresponse = serializer.Deserialize<getClaimRes>(getClaimJson);
+            ResponseObj responseObj = new ResponseObj();
+            responseObj.Message = getclaimresponse.response.responseMessage;
             // Throws if the response block or responseCode is missing, and is not caught here.
-            resobj2.Code = getclaimresponse.response.responseCode.ToString();
-            responseclaimhis.ResponseObj.Add(resobj2);
+            responseObj.Code = getclaimresponse.response.responseCode.ToString();
+            responseclaimhis.ResponseObj.Add(responseObj);
             response1 resclaimobj = new response1();
             string claimDate = string.Empty;
             // Any code other than "200" produces a record with every field set to empty.
-            if (resobj2.Code == "200")
+            if (responseObj.Code == "200")
             {
                 
 
@@ -62,7 +62,7 @@ namespace DorriRix
                             {
                                 if (coverSetAttribute.value != null && coverSetAttribute.value != "")
                                 {
-                                    resclaimobj.Claim_Amount = coverSetAttribute.value.ToString();
+                                    resclaimobj.Claim_Amount = coverSetAttribute.value;
                                 }
                             else if (coverSetAttribute.value == null || coverSetAttribute.value == "")
                             {
@@ -74,7 +74,7 @@ namespace DorriRix
                 }
                 else
                 {
-                    resclaimobj.Claim_Amount = getclaimresponse.claimDetail.TotalClaimedAmount.ToString();
+                    resclaimobj.Claim_Amount = getclaimresponse.claimDetail.TotalClaimedAmount;
                 }
                 
                 // The outer loop runs the inner pass once per attribute, and at least once; each
@@ -82,15 +82,15 @@ namespace DorriRix
                 // quadratic in the attribute count.
                 for (int j = 0; j == 0 || getclaimresponse.claimDetail.claimdetailAttribute.Count > j; j++)
                 {
-                    foreach (ClaimdetailAttribute ss in getclaimresponse.claimDetail.claimdetailAttribute)
+                    foreach (ClaimdetailAttribute claimAttribute in getclaimresponse.claimDetail.claimdetailAttribute)
                     {
-                        if (ss.name == "Document Number")
+                        if (claimAttribute.name == "Document Number")
                         {
-                            if (ss.value != null && ss.value != "")
+                            if (claimAttribute.value != null && claimAttribute.value != "")
                             {
-                                resclaimobj.vchPolicyNumber = ss.value.ToString();
+                                resclaimobj.vchPolicyNumber = claimAttribute.value;
                             }
-                            else if (ss.value == null || ss.value == "")
+                            else if (claimAttribute.value == null || claimAttribute.value == "")
                             {
                                 resclaimobj.vchPolicyNumber = "";
                             }
@@ -98,34 +98,34 @@ namespace DorriRix
 
                         // Fields without an else branch keep their previous value (null on a new
                         // object) when the value is empty.
-                        if (ss.name == "exhaustedValue")
+                        if (claimAttribute.name == "exhaustedValue")
                         {
-                            if (ss.value != null && ss.value != "")
+                            if (claimAttribute.value != null && claimAttribute.value != "")
                             {
-                                resclaimobj.totalSIUtilised = ss.value.ToString();
+                                resclaimobj.totalSIUtilised = claimAttribute.value;
                             }
                         }
 
-                        if(ss.name == "Health Card Number")
+                        if(claimAttribute.name == "Health Card Number")
                         {
-                            if(ss.value != null && ss.value != "")
+                            if(claimAttribute.value != null && claimAttribute.value != "")
                             {
-                                resclaimobj.healthId = ss.value.ToString();
+                                resclaimobj.healthId = claimAttribute.value;
                             }
                         }
 
-                        if(ss.name == "PCS Code")
+                        if(claimAttribute.name == "PCS Code")
                         {
-                            if(ss.value != null && ss.value != "")
+                            if(claimAttribute.value != null && claimAttribute.value != "")
                             {
-                                resclaimobj.procedures = ss.value.ToString();
+                                resclaimobj.procedures = claimAttribute.value;
                             }
                         }
 
-                        if (ss.name == "ICD Details")
+                        if (claimAttribute.name == "ICD Details")
                         {
                             // When several ICD entries exist, the last "ICD Code" seen is kept.
-                            foreach (MultisetAttribute attribute in ss.multisetAttribute)
+                            foreach (MultisetAttribute attribute in claimAttribute.multisetAttribute)
                             {
                                 foreach(Attributes attributes in attribute.attributes)
                                 {
@@ -137,85 +137,85 @@ namespace DorriRix
                             }
                         }
 
-                        if(ss.name == "Proposed Line of Treatment")
+                        if(claimAttribute.name == "Proposed Line of Treatment")
                         {
-                            if(ss.value != null && ss.value != "")
+                            if(claimAttribute.value != null && claimAttribute.value != "")
                             {
-                                resclaimobj.treatmentType = ss.value.ToString();
+                                resclaimobj.treatmentType = claimAttribute.value;
                             }
                         }
 
-                        if (ss.name == "Total Final Payable Amount")
+                        if (claimAttribute.name == "Total Final Payable Amount")
                         {
-                            if(ss.value != null && ss.value != "")
+                            if(claimAttribute.value != null && claimAttribute.value != "")
                             {
-                                resclaimobj.paidAmount = ss.value.ToString();
+                                resclaimobj.paidAmount = claimAttribute.value;
                             }
                         }
 
-                        if(ss.name == "Priority")
+                        if(claimAttribute.name == "Priority")
                         {
-                            if (ss.value != null && ss.value != "")
+                            if (claimAttribute.value != null && claimAttribute.value != "")
                             {
-                                resclaimobj.vchPriority = ss.value.ToString();
+                                resclaimobj.vchPriority = claimAttribute.value;
                             }
-                            else if (ss.value == null || ss.value == "")
+                            else if (claimAttribute.value == null || claimAttribute.value == "")
                             {
                                 resclaimobj.vchPriority = string.Empty;
                             }
                         }
-                        if (ss.name == "Deduction amount")
+                        if (claimAttribute.name == "Deduction amount")
                         {
-                            if (ss.value != null && ss.value != "")
+                            if (claimAttribute.value != null && claimAttribute.value != "")
                             {
-                                resclaimobj.mnyDeduction = ss.value.ToString();
+                                resclaimobj.mnyDeduction = claimAttribute.value;
                             }
-                            else if (ss.value == null || ss.value == "")
+                            else if (claimAttribute.value == null || claimAttribute.value == "")
                             {
                                 resclaimobj.mnyDeduction = "";
                             }
                         }
-                        if (ss.name == "Remarks")
+                        if (claimAttribute.name == "Remarks")
                         {
-                            if (ss.value != null && ss.value != "")
+                            if (claimAttribute.value != null && claimAttribute.value != "")
                             {
-                                resclaimobj.vchRemarks = ss.value.ToString();
+                                resclaimobj.vchRemarks = claimAttribute.value;
                             }
-                            else if (ss.value == null || ss.value == "")
+                            else if (claimAttribute.value == null || claimAttribute.value == "")
                             {
                                 resclaimobj.vchRemarks = "";
                             }
                         }
-                        if (ss.name == "Policy Start Date")
+                        if (claimAttribute.name == "Policy Start Date")
                         {
-                            if (ss.value != null && ss.value != "")
+                            if (claimAttribute.value != null && claimAttribute.value != "")
                             {
-                                resclaimobj.Policy_Start_Date = ss.value.ToString();
+                                resclaimobj.Policy_Start_Date = claimAttribute.value;
                             }
-                            else if (ss.value == null || ss.value == "")
+                            else if (claimAttribute.value == null || claimAttribute.value == "")
                             {
                                 resclaimobj.Policy_Start_Date = "";
                             }
                         }
-                        if (ss.name == "Policy Expiry Date")
+                        if (claimAttribute.name == "Policy Expiry Date")
                         {
-                            if (ss.value != null && ss.value != "")
+                            if (claimAttribute.value != null && claimAttribute.value != "")
                             {
-                                resclaimobj.Policy_End_Date = ss.value.ToString();
+                                resclaimobj.Policy_End_Date = claimAttribute.value;
                             }
-                            else if (ss.value == null || ss.value == "")
+                            else if (claimAttribute.value == null || claimAttribute.value == "")
                             {
                                 resclaimobj.Policy_End_Date = "";
                             }
                         }
-                        if (ss.name == "Patient Name")
+                        if (claimAttribute.name == "Patient Name")
                         {
-                            if (ss.value != null && ss.value != "")
+                            if (claimAttribute.value != null && claimAttribute.value != "")
                             {
-                                resclaimobj.Claiment_Name = ss.value.ToString();
-                                resclaimobj.Patient_Name = ss.value.ToString();
+                                resclaimobj.Claiment_Name = claimAttribute.value;
+                                resclaimobj.Patient_Name = claimAttribute.value;
                             }
-                            else if (ss.value == null || ss.value == "")
+                            else if (claimAttribute.value == null || claimAttribute.value == "")
                             {
                                 resclaimobj.Claiment_Name = "";
                                 resclaimobj.Patient_Name = "";
@@ -223,38 +223,38 @@ namespace DorriRix
                         }
                         // A missing value gives "". claimDate feeds the reimbursement intimation
                         // date further down.
-                        if (ss.name == "Date of Admission")
+                        if (claimAttribute.name == "Date of Admission")
                         {
-                            resclaimobj.Date_Of_Admission = ss.value ?? "";
-                            claimDate = ss.value ?? "";
+                            resclaimobj.Date_Of_Admission = claimAttribute.value ?? "";
+                            claimDate = claimAttribute.value ?? "";
                         }
-                        if (ss.name == "Date of Discharge")
+                        if (claimAttribute.name == "Date of Discharge")
                         {
-                            if (ss.value != null && ss.value != "")
+                            if (claimAttribute.value != null && claimAttribute.value != "")
                             {
-                                resclaimobj.Date_Of_Discharge = ss.value.ToString();
+                                resclaimobj.Date_Of_Discharge = claimAttribute.value;
                             }
-                            else if (ss.value == null || ss.value == "")
+                            else if (claimAttribute.value == null || claimAttribute.value == "")
                             {
                                 resclaimobj.Date_Of_Discharge = "";
                             }
                         }
-                        if (ss.name == "Policy Holder Name")
+                        if (claimAttribute.name == "Policy Holder Name")
                         {
-                            if (ss.value != null && ss.value != "")
+                            if (claimAttribute.value != null && claimAttribute.value != "")
                             {
-                                resclaimobj.Client_Name = ss.value.ToString();
+                                resclaimobj.Client_Name = claimAttribute.value;
                             }
-                            else if (ss.value == null || ss.value == "")
+                            else if (claimAttribute.value == null || claimAttribute.value == "")
                             {
                                 resclaimobj.Client_Name = "";
                             }
                         }
                         // This attribute overrides the Claim_Amount set earlier from
                         // TotalClaimedAmount, using the same cover fallback when it is empty.
-                        if (ss.name == "Total Claimed Amount")
+                        if (claimAttribute.name == "Total Claimed Amount")
                         {
-                            if (ss.value == "" || ss.value == null)
+                            if (claimAttribute.value == "" || claimAttribute.value == null)
                             {
                                 foreach (ListOfCovers listOfCovers in getclaimresponse.claimDetail.listOfCovers)
                                 {
@@ -264,7 +264,7 @@ namespace DorriRix
                                         {
                                             if (coverSetAttribute.value != null && coverSetAttribute.value != "")
                                             {
-                                                resclaimobj.Claim_Amount = coverSetAttribute.value.ToString();
+                                                resclaimobj.Claim_Amount = coverSetAttribute.value;
                                             }
                                             else if (coverSetAttribute.value == null || coverSetAttribute.value == "")
                                             {
@@ -276,109 +276,109 @@ namespace DorriRix
                             }
                             else
                             {
-                                resclaimobj.Claim_Amount = ss.value.ToString();
+                                resclaimobj.Claim_Amount = claimAttribute.value;
                             }
                         }
-                        if (ss.name == "Hospital_Name")
+                        if (claimAttribute.name == "Hospital_Name")
                         {
-                            if (ss.value != null && ss.value != "")
+                            if (claimAttribute.value != null && claimAttribute.value != "")
                             {
-                                resclaimobj.Hospital_Name = ss.value.ToString();
-                                resclaimobj.Hospital = ss.value.ToString();
+                                resclaimobj.Hospital_Name = claimAttribute.value;
+                                resclaimobj.Hospital = claimAttribute.value;
                             }
-                            else if (ss.value == null || ss.value == "")
+                            else if (claimAttribute.value == null || claimAttribute.value == "")
                             {
                                 resclaimobj.Hospital_Name = "";
                                 resclaimobj.Hospital = "";
                             }
                         }
-                        if (ss.name == "Hospital Address")
+                        if (claimAttribute.name == "Hospital Address")
                         {
-                            if (ss.value != null && ss.value != "")
+                            if (claimAttribute.value != null && claimAttribute.value != "")
                             {
-                                resclaimobj.Hospital_Address = ss.value.ToString();
+                                resclaimobj.Hospital_Address = claimAttribute.value;
                             }
-                            else if (ss.value == null || ss.value == "")
+                            else if (claimAttribute.value == null || claimAttribute.value == "")
                             {
                                 resclaimobj.Hospital_Address = "";
                             }
                         }
-                        if (ss.name == "Hospital City")
+                        if (claimAttribute.name == "Hospital City")
                         {
-                            if (ss.value != null && ss.value != "")
+                            if (claimAttribute.value != null && claimAttribute.value != "")
                             {
-                                resclaimobj.Hospital_City = ss.value.ToString();
+                                resclaimobj.Hospital_City = claimAttribute.value;
                             }
-                            else if (ss.value == null || ss.value == "")
+                            else if (claimAttribute.value == null || claimAttribute.value == "")
                             {
                                 resclaimobj.Hospital_City = "";
                             }
                         }
-                        if (ss.name == "Product Name")
+                        if (claimAttribute.name == "Product Name")
                         {
-                            if (ss.value != null && ss.value != "")
+                            if (claimAttribute.value != null && claimAttribute.value != "")
                             {
-                                resclaimobj.Product = ss.value.ToString();
+                                resclaimobj.Product = claimAttribute.value;
                             }
-                            else if (ss.value == null || ss.value == "")
+                            else if (claimAttribute.value == null || claimAttribute.value == "")
                             {
                                 resclaimobj.Product = "";
                             }
                         }
-                        if (ss.name == "Plan Name")
+                        if (claimAttribute.name == "Plan Name")
                         {
-                            if (ss.value != null && ss.value != "")
+                            if (claimAttribute.value != null && claimAttribute.value != "")
                             {
-                                resclaimobj.Policy_Type = ss.value.ToString();
+                                resclaimobj.Policy_Type = claimAttribute.value;
                             }
-                            else if (ss.value == null || ss.value == "")
+                            else if (claimAttribute.value == null || claimAttribute.value == "")
                             {
                                 resclaimobj.Policy_Type = "";
                             }
                         }
                         // Only "CA" and "RI" are mapped; any other code leaves ClaimType unset.
-                        if (ss.name == "Type of Claim")
+                        if (claimAttribute.name == "Type of Claim")
                         {
-                            if(ss.value == "CA")
+                            if(claimAttribute.value == "CA")
                             {
                                 resclaimobj.ClaimType = "Cashless";
                                 // For cashless claims the intimation date is the last "Probable
                                 // DOA" attribute.
-                                foreach (ClaimdetailAttribute ss1 in getclaimresponse.claimDetail.claimdetailAttribute)
+                                foreach (ClaimdetailAttribute otherAttribute in getclaimresponse.claimDetail.claimdetailAttribute)
                                 {
-                                    if(ss1.name == "Probable DOA")
+                                    if(otherAttribute.name == "Probable DOA")
                                     {
-                                        resclaimobj.Intimation_Date = ss1.value;
+                                        resclaimobj.Intimation_Date = otherAttribute.value;
                                     }
                                 }
                             }
                             // For reimbursement claims the intimation date is the admission date,
                             // but only if "Date of Admission" came before "Type of Claim" in the
                             // list; otherwise claimDate is still empty.
-                            if (ss.value == "RI")
+                            if (claimAttribute.value == "RI")
                             {
                                 resclaimobj.ClaimType = "Reimbursement";
-                                resclaimobj.Intimation_Date = claimDate.ToString();
+                                resclaimobj.Intimation_Date = claimDate;
                             }
                         }
-                        if (ss.name == "Provisional Diagnosis")
+                        if (claimAttribute.name == "Provisional Diagnosis")
                         {
-                            if (ss.value != null && ss.value != "")
+                            if (claimAttribute.value != null && claimAttribute.value != "")
                             {
-                                resclaimobj.Diagnosis = ss.value.ToString();
+                                resclaimobj.Diagnosis = claimAttribute.value;
                             }
-                            else if (ss.value == null || ss.value == "")
+                            else if (claimAttribute.value == null || claimAttribute.value == "")
                             {
                                 resclaimobj.Diagnosis = "";
                             }
                         }
 
                         
-                        if (ss.name == "Total Approved Amount")
+                        if (claimAttribute.name == "Total Approved Amount")
                         {
-                            if (ss.value != null && ss.value != "")
+                            if (claimAttribute.value != null && claimAttribute.value != "")
                             {
-                                resclaimobj.Approved_Amount = ss.value.ToString();
+                                resclaimobj.Approved_Amount = claimAttribute.value;
                             }
                             else
                             {
@@ -403,7 +403,7 @@ namespace DorriRix
                             {
                                 if (relation.party.partyCode != null && relation.party.partyCode != "")
                                 {
-                                    resclaimobj.Client_Code = relation.party.partyCode.ToString();
+                                    resclaimobj.Client_Code = relation.party.partyCode;
                                 }
                                 else if (relation.party.partyCode == null || relation.party.partyCode == "")
                                 {
@@ -424,24 +424,22 @@ namespace DorriRix
                     resclaimobj.DocName = "Claim form- duly filled & signed*,Consultations,Discharge summary*,Investigation reports*,Hospital bills*,Pharmacy bills,Indoor case papers & daily Doctors notes,NEFT/Cancelled cheque/bank passbook*,Other,KYC  (This option in case claim amount is equal or more than 1 Lakh)";
                     resclaimobj.isChildClaim = "";
 
-                    List<string> ls = new List<string>();
+                    List<string> followUpTimes = new List<string>();
                     // Follow-ups created by "BATCHUSER" do not count toward the latest follow-up
                     // date.
-                    foreach (claimFollowUp claimTable in getclaimresponse.claimDetail.claimFollowUp)
+                    foreach (claimFollowUp followUp in getclaimresponse.claimDetail.claimFollowUp)
                     {
-                        if (!claimTable.createdBy.Equals("BATCHUSER"))
+                        if (!followUp.createdBy.Equals("BATCHUSER"))
                         {
-                            ls.Add(claimTable.followUpTime.ToString());
+                            followUpTimes.Add(followUp.followUpTime.ToString());
                         }
                     }
-                    List<RequirementsArr> resultdone = new List<RequirementsArr>();
-                    List<Requirements> reqlist = new List<Requirements>();
-                    reqlist = getclaimresponse.claimDetail.requirements;
+                    List<RequirementsArr> requirementsArrs = new List<RequirementsArr>();
+                    List<Requirements> requirementBlocks = getclaimresponse.claimDetail.requirements;
                     List<Row> rowData = new List<Row>();
-                    List<Column> columnData = new List<Column>();
                     // All requirement rows from every Requirements block are flattened before the
                     // nested rows are read.
-                    foreach (Requirements requirements in reqlist)
+                    foreach (Requirements requirements in requirementBlocks)
                     {
                         foreach (Row row in requirements.rows)
                         {
@@ -450,49 +448,49 @@ namespace DorriRix
                     }
                     // A row with no columns, or whose last column has no childRows, holds no
                     // requirement and is skipped.
-                    foreach (Row rows1 in rowData)
+                    foreach (Row requirementRow in rowData)
                     {
-                        List<Column> childColumtn = rows1.columns;
-                        if (childColumtn == null || childColumtn.Count == 0)
+                        List<Column> columns = requirementRow.columns;
+                        if (columns == null || columns.Count == 0)
                             continue;
 
                          /*Child Column */
 
-                        List<ChildRow> secondchildColumn = childColumtn[childColumtn.Count - 1].childRows;
-                        if (secondchildColumn == null || secondchildColumn.Count == 0)
+                        List<ChildRow> childRows = columns[columns.Count - 1].childRows;
+                        if (childRows == null || childRows.Count == 0)
                             continue;
-                        List<ChildRow> thirdchildColumn = new List<ChildRow>();
+                        List<ChildRow> lastChildRows = new List<ChildRow>();
                         // Only the last child row group of each row is read.
-                        thirdchildColumn.Add(secondchildColumn[secondchildColumn.Count - 1]);
-                        foreach (ChildRow childrow in thirdchildColumn)
+                        lastChildRows.Add(childRows[childRows.Count - 1]);
+                        foreach (ChildRow childrow in lastChildRows)
                         {
-                            foreach (Row row1 in childrow.rows)
+                            foreach (Row requirementLine in childrow.rows)
                             {
-                                List<Column> columnRows = row1.columns;
-                                RequirementsArr req1obj = new RequirementsArr();
+                                List<Column> lineColumns = requirementLine.columns;
+                                RequirementsArr requirement = new RequirementsArr();
                                 bool isReqDetail = false;
-                                bool isReqRecievedDate = false;
+                                bool isReqReceivedDate = false;
                                 bool isReqStatus = false;
-                                foreach (Column columnRow in columnRows)
+                                foreach (Column column in lineColumns)
                                 {
-                                    if (columnRow.name == "Type of Requirement")
+                                    if (column.name == "Type of Requirement")
                                     {
-                                        req1obj.requirementDetail = columnRow.value;
+                                        requirement.requirementDetail = column.value;
                                         isReqDetail = true;
                                     }
-                                    if (columnRow.name == "Received Date")
+                                    if (column.name == "Received Date")
                                     {
-                                        req1obj.raisedDate = columnRow.value;
-                                        isReqRecievedDate = true;
+                                        requirement.raisedDate = column.value;
+                                        isReqReceivedDate = true;
                                     }
-                                    if (columnRow.name == "Requirement Status")
+                                    if (column.name == "Requirement Status")
                                     {
                                         // Only rows with status "NR" are kept; detail, status and
                                         // received date must all be present for the row to be
                                         // added.
-                                        if (columnRow.value == "NR")
+                                        if (column.value == "NR")
                                         {
-                                            req1obj.requirementStatus = columnRow.value;
+                                            requirement.requirementStatus = column.value;
                                             isReqStatus = true;
                                         }
                                         else
@@ -505,9 +503,9 @@ namespace DorriRix
                                 {
                                     if (isReqStatus)
                                     {
-                                        if (isReqRecievedDate)
+                                        if (isReqReceivedDate)
                                         {
-                                            resultdone.Add(req1obj);
+                                            requirementsArrs.Add(requirement);
                                         }
                                     }
                                 }
@@ -515,15 +513,14 @@ namespace DorriRix
                             }
                         }
                     }
-                    resclaimobj.requirementsArrs = resultdone;
+                    resclaimobj.requirementsArrs = requirementsArrs;
                     // Every follow-up time must match "dd/MM/yyyy HH:mm:ss" exactly, or ParseExact
                     // throws.
-                    List<DateTime> dates = ls.Select(s => DateTime.ParseExact(s, "dd/MM/yyyy HH:mm:ss", CultureInfo.InvariantCulture)).ToList();
+                    List<DateTime> dates = followUpTimes.Select(s => DateTime.ParseExact(s, "dd/MM/yyyy HH:mm:ss", CultureInfo.InvariantCulture)).ToList();
                     // With no follow-up other than the batch user's, followUpDate is "".
                     if (dates.Count > 0)
                     {
-                        DateTime MaxDate = dates.Max();
-                        resclaimobj.followUpDate = MaxDate.ToString("dd/MM/yyyy HH:mm:ss");
+                        resclaimobj.followUpDate = dates.Max().ToString("dd/MM/yyyy HH:mm:ss");
                     }
                     else
                     {
